@@ -1,0 +1,21 @@
+using System;
+
+namespace CameraControlLib
+{
+    /// <summary>
+    /// The supported camera types
+    /// </summary>
+    [Serializable]
+    public enum CameraType
+    {
+        /// <summary>
+        /// A Bosch camera
+        /// </summary>
+        Bosch,
+
+        /// <summary>
+        /// An Axis camera
+        /// </summary>
+        Axis
+    }
+}
