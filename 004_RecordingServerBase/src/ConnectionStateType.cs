@@ -1,0 +1,9 @@
+namespace RecordingServerBase
+{
+	public enum ConnectionStateType
+	{
+		Connected,
+		ConnectionFailed,
+		NotConnected
+	}
+}

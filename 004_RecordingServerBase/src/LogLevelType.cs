@@ -1,0 +1,10 @@
+namespace RecordingServerBase
+{
+	public enum LogLevelType
+	{
+		Error,
+		Warning,
+		Info,
+		Debug
+	}
+}
