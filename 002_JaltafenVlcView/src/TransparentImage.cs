@@ -52,9 +52,11 @@ namespace Jaltafen.VlcView
 
         protected override void OnMove(EventArgs e)
         {
-            // The base OnMove is not called; the handle is recreated so the see-through background
-            // repaints from the new position.
-            RecreateHandle();
+            // The base OnMove is not called; the handle is recreated, once the move is done, so the
+            // see-through background repaints from the new position. Recreating it during the move
+            // pulls the window from under the move (Mono).
+            if (IsHandleCreated)
+                BeginInvoke((MethodInvoker)RecreateHandle);
         }
 
         protected override void OnPaint(PaintEventArgs e)
