@@ -775,7 +775,7 @@ namespace CameraControlLib
         {
             if (TargetPositions.Count > 0 && Follow)
             {
-                // With several targets the group calculation returns all-zero values.
+                // With several targets the group calculation aims at their average position.
                 if (TargetPositions.Count == 1)
                     _lastPTZCalc = CalcPanTiltZoom(_lastPTZCalc);
                 else
@@ -879,7 +879,8 @@ namespace CameraControlLib
 
         private PTZ CalcPanTiltZoomGroup()
         {
-          return new PTZ();
+          // CalcTransponderPos averages every set target, so the group is followed like one target.
+          return CalcPanTiltZoom(_lastPTZCalc);
         }
 
         /// <summary>
@@ -989,8 +990,8 @@ namespace CameraControlLib
             {
                 if (position2.XInMM != 0 || position2.YInMM != 0)
                 {
-                    position.XInMM = position2.XInMM;
-                    position.YInMM = position2.YInMM;
+                    position.XInMM += position2.XInMM;
+                    position.YInMM += position2.YInMM;
                     posCount++;
                 }
             }

@@ -16,6 +16,16 @@ namespace CameraControlLib
         /// <summary>
         /// An Axis camera
         /// </summary>
-        Axis
+        Axis,
+
+        /// <summary>
+        /// An ONVIF camera
+        /// </summary>
+        ONVIF,
+
+        /// <summary>
+        /// A Panasonic camera
+        /// </summary>
+        PANASONIC
     }
 }
