@@ -104,8 +104,8 @@ namespace CameraControlLib
         {
             get
             {
-                // Only the TCP protocol has a connection state; HTTP cameras always report
-                // connected.
+                // Only the TCP protocol has a connection state; HTTP cameras report connected
+                // from Connect until Close.
                 if (Type == CameraType.Bosch)
                 {
                     if (_tcpClient == null)
@@ -114,7 +114,7 @@ namespace CameraControlLib
                         return _tcpClient.Connected;
                 }
                 else
-                    return true;
+                    return _url != null;
             }
         }
 
@@ -392,6 +392,7 @@ namespace CameraControlLib
                 SendPTZ(new PTZ());
                 if (_tcpClient != null)
                     _tcpClient.Close();
+                _url = null;
             }
         }
 

@@ -104,7 +104,7 @@ namespace CameraStandIn
                 while (true)
                 {
                     HttpListenerContext context = _http.GetContext();
-                    Console.WriteLine("{0} HTTP {1}", _address, context.Request.RawUrl);
+                    Console.WriteLine("{0:HH:mm:ss.fff} {1} HTTP {2}", DateTime.Now, _address, context.Request.RawUrl);
                     byte[] answer = Encoding.ASCII.GetBytes(HandleAxis(HttpUtility.ParseQueryString(context.Request.Url.Query)));
                     context.Response.ContentType = "text/plain";
                     context.Response.OutputStream.Write(answer, 0, answer.Length);

@@ -55,6 +55,7 @@ namespace CameraControlLib.Tests
                 PTZ turned = NextPosition(control, control.GetPTZ);
                 control.SendPTZ(new PTZ(500, -500, 10));
 
+                Assert.True(control.Connected);
                 Assert.Equal(new PTZ(3141, 785, 1), first);
                 Assert.Equal(1571, turned.Pan);
                 Assert.Equal(94.49, camera.PanSpeed, 2);
@@ -62,6 +63,7 @@ namespace CameraControlLib.Tests
                 Assert.Equal(-3, camera.ZoomSpeed);
 
                 control.Close();
+                Assert.False(control.Connected);
                 Assert.Equal(new[] { 0.0, 0.0, 0.0 }, new[] { camera.PanSpeed, camera.TiltSpeed, camera.ZoomSpeed });
             }
             finally

@@ -1,14 +1,20 @@
 using System;
 using Jaltafen.RegistryTools;
+using Microsoft.Win32;
 using Xunit;
 
 namespace JaltafenRegistryTools.Tests
 {
-    public class RegSettingsTests
+    public class RegSettingsTests : IDisposable
     {
         public RegSettingsTests()
         {
-            RegSettings.RegistryPath = @"Software\RegSettingsTests\" + Guid.NewGuid().ToString("N");
+            RegSettings.RegistryPath = @"Software\RegSettingsTests";
+        }
+
+        public void Dispose()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(RegSettings.RegistryPath, false);
         }
 
         [Fact]
