@@ -673,28 +673,29 @@ namespace PTZcontroller
     private void MainForm_KeyDown(object sender, KeyEventArgs e)
     {
       // KeyValue 48–57 is the top-row digits and 96–105 the numeric keypad. Both map to presets
-      // 0–9. Shift stores the current position, and no modifier recalls it.
-      if ((e.KeyValue >= 48) && (e.KeyValue <= 57))
+      // 0–9. Shift stores the current position, and no modifier recalls it. The key code is read
+      // as the key value, because Mono's KeyValue includes the modifier bits.
+      if (((int)e.KeyCode >= 48) && ((int)e.KeyCode <= 57))
       {
         if (e.Modifiers == Keys.Shift)
         {
-          SaveTargetPTZ(e.KeyValue - 48);
+          SaveTargetPTZ((int)e.KeyCode - 48);
         }
         else
         {
-          LoadTargetPTZ(e.KeyValue - 48);
+          LoadTargetPTZ((int)e.KeyCode - 48);
         }
         e.Handled = true;
       }
-      if ((e.KeyValue >= 96) && (e.KeyValue <= 105))
+      if (((int)e.KeyCode >= 96) && ((int)e.KeyCode <= 105))
       {
         if (e.Modifiers == Keys.Shift)
         {
-          SaveTargetPTZ(e.KeyValue - 96);
+          SaveTargetPTZ((int)e.KeyCode - 96);
         }
         else
         {
-          LoadTargetPTZ(e.KeyValue - 96);
+          LoadTargetPTZ((int)e.KeyCode - 96);
         }
         e.Handled = true;
       }

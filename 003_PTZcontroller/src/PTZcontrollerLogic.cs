@@ -8,10 +8,12 @@ using System.Timers;
 using System.Windows.Forms;
 using System.Windows.Media.Media3D;
 using CameraControlLib;
-using RecordingServerBase.Camera;
+using static RecordingServerBase.Camera;
 
 namespace PTZcontroller
 {
+  using _3DxMouse = global::_3DxMouse._3DxMouse;
+
   /// <summary>
   /// Bridges a 3D motion controller and the arrow keys to a PTZ camera. Each camera position report
   /// drives one control cycle: read the input, apply limits or a target, send speeds and request
@@ -279,7 +281,7 @@ namespace PTZcontroller
             _cameraControl.Type = CameraType.Axis;
             break;
           case CameraManufacturerEnum.ONVIF:
-            _cameraControl.Type = CameraType.OnVif;
+            _cameraControl.Type = CameraType.ONVIF;
             break;
           default:
             return false;
