@@ -631,9 +631,9 @@ namespace PTZcontroller
 
       // Deflections below 5 count as zero. This acts as a dead zone so the camera stays still at
       // rest.
-      if (absP < AxisMinValueP) p = 0;
-      if (absT < AxisMinValueT) t = 0;
-      if (absZ < AxisMinValueZ) z = 0;
+      if (absP < AxisMinValueP) absP = 0;
+      if (absT < AxisMinValueT) absT = 0;
+      if (absZ < AxisMinValueZ) absZ = 0;
 
       double signP = p < 0 ? -1 : 1;
       double signT = t < 0 ? -1 : 1;
