@@ -73,6 +73,27 @@ namespace CameraSettings
             }
         }
 
+        /// <summary>
+        /// Mono does not show a page inserted at the selected index, as the camera manager inserts
+        /// a new camera: once it is in place, the tab is selected anew.
+        /// </summary>
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            TabControl tabs = Parent as TabControl;
+            if (tabs != null && tabs.IsHandleCreated)
+            {
+                tabs.BeginInvoke((MethodInvoker)delegate
+                {
+                    if (tabs.SelectedTab == this && !Visible)
+                    {
+                        tabs.SelectedIndex = tabs.TabPages.Count - 1;
+                        tabs.SelectedTab = this;
+                    }
+                });
+            }
+        }
+
         private static void AddRow(TableLayoutPanel table, string label, Control field)
         {
             field.Dock = DockStyle.Fill;
