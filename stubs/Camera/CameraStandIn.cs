@@ -177,11 +177,13 @@ namespace CameraStandIn
                 try
                 {
                     NetworkStream stream = client.GetStream();
-                    byte[] header = new byte[4];
-                    while (ReadFully(stream, header))
+                    BinaryReader reader = new BinaryReader(stream);
+                    byte[] header;
+                    while ((header = reader.ReadBytes(4)).Length == 4)
                     {
-                        byte[] frame = new byte[(header[2] << 8) + header[3] - 4];
-                        if (!ReadFully(stream, frame))
+                        int length = (header[2] << 8) + header[3] - 4;
+                        byte[] frame = reader.ReadBytes(length);
+                        if (frame.Length < length)
                             break;
                         byte[] payload = new byte[(frame[14] << 8) + frame[15]];
                         Array.Copy(frame, 16, payload, 0, payload.Length);
@@ -241,19 +243,6 @@ namespace CameraStandIn
             reply[4 + 15] = (byte)payload.Length;
             Array.Copy(payload, 0, reply, 20, payload.Length);
             stream.Write(reply, 0, reply.Length);
-        }
-
-        private static bool ReadFully(Stream stream, byte[] buffer)
-        {
-            int read = 0;
-            while (read < buffer.Length)
-            {
-                int count = stream.Read(buffer, read, buffer.Length - read);
-                if (count == 0)
-                    return false;
-                read += count;
-            }
-            return true;
         }
     }
 }

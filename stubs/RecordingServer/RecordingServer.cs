@@ -97,11 +97,13 @@ namespace RecordingServerStandIn
 				try
 				{
 					NetworkStream stream = client.GetStream();
-					byte[] header = new byte[4];
-					while (ReadFully(stream, header))
+					BinaryReader reader = new BinaryReader(stream);
+					byte[] header;
+					while ((header = reader.ReadBytes(4)).Length == 4)
 					{
-						byte[] data = new byte[IPAddress.NetworkToHostOrder(BitConverter.ToInt32(header, 0))];
-						if (!ReadFully(stream, data))
+						int length = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(header, 0));
+						byte[] data = reader.ReadBytes(length);
+						if (data.Length < length)
 							break;
 						XDocument answer = Handle(XDocument.Parse(Encoding.UTF8.GetString(data)).Root, clientIP);
 						byte[] body = Encoding.UTF8.GetBytes(answer.ToString(SaveOptions.DisableFormatting));
@@ -114,19 +116,6 @@ namespace RecordingServerStandIn
 					Console.WriteLine("Client {0}: {1}", clientIP, e.Message);
 				}
 			}
-		}
-
-		private static bool ReadFully(Stream stream, byte[] buffer)
-		{
-			int read = 0;
-			while (read < buffer.Length)
-			{
-				int count = stream.Read(buffer, read, buffer.Length - read);
-				if (count == 0)
-					return false;
-				read += count;
-			}
-			return true;
 		}
 
 		private XDocument Handle(XElement command, IPAddress clientIP)

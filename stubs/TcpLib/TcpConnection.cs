@@ -157,12 +157,14 @@ namespace TcpLib
 		{
 			try
 			{
-				NetworkStream stream = client.GetStream();
-				byte[] header = new byte[Header.Length];
-				while (ReadFully(stream, header))
+				// ReadBytes returns fewer bytes than asked for only at the end of the stream.
+				BinaryReader reader = new BinaryReader(client.GetStream());
+				byte[] header;
+				while ((header = reader.ReadBytes(Header.Length)).Length == Header.Length)
 				{
-					byte[] data = new byte[IPAddress.NetworkToHostOrder(BitConverter.ToInt32(header, _lengthOffset))];
-					if (!ReadFully(stream, data))
+					int length = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(header, _lengthOffset));
+					byte[] data = reader.ReadBytes(length);
+					if (data.Length < length)
 						break;
 					if (OnPacketReceived != null)
 						OnPacketReceived(this, new PacketReceivedEventArgs(data));
@@ -177,19 +179,6 @@ namespace TcpLib
 				client.Close();
 				RaiseState(ConnectionStates.NotConnected);
 			}
-		}
-
-		private static bool ReadFully(Stream stream, byte[] buffer)
-		{
-			int read = 0;
-			while (read < buffer.Length)
-			{
-				int count = stream.Read(buffer, read, buffer.Length - read);
-				if (count == 0)
-					return false;
-				read += count;
-			}
-			return true;
 		}
 
 		private void RaiseState(ConnectionStates state)
