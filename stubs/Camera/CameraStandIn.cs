@@ -128,10 +128,11 @@ namespace CameraStandIn
                     switch (key)
                     {
                         case "continuouspantiltmove":
-                            SetSpeeds(double.Parse(values[0], c), double.Parse(values[1], c), _zoomSpeed);
+                            _panSpeed = double.Parse(values[0], c);
+                            _tiltSpeed = double.Parse(values[1], c);
                             break;
                         case "continuouszoommove":
-                            SetSpeeds(_panSpeed, _tiltSpeed, double.Parse(values[0], c));
+                            _zoomSpeed = double.Parse(values[0], c);
                             break;
                         case "pan":
                             _pan = double.Parse(values[0], c);
