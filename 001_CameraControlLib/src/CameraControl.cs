@@ -43,8 +43,8 @@ namespace CameraControlLib
         /// </summary>
         private int _clientID;
         /// <summary>
-        /// Target position from the previous follow step; its timestamp is the start of the time
-        /// span used for the pan speed estimate.
+        /// Target position at the last follow step that aimed at it; its timestamp is the start of
+        /// the time span used for the pan speed estimate.
         /// </summary>
         private Position _lastTransponderPosition;
         private Position _suspectedPosition;
@@ -628,13 +628,15 @@ namespace CameraControlLib
 
         /// <summary>
         /// Asynchronous read loop. Each callback parses one buffer and re-arms the read. A failing
-        /// EndRead ends the loop for good.
+        /// EndRead, or one that reads nothing because the camera closed the connection, ends the
+        /// loop for good.
         /// </summary>
         private void OnBeginRead(IAsyncResult ar)
         {
             try
             {
-                _tcpStream.EndRead(ar);
+                if (_tcpStream.EndRead(ar) == 0)
+                    return;
             }
             catch
             {
@@ -642,7 +644,7 @@ namespace CameraControlLib
             }
 
             TcpHeader header = new TcpHeader();
-            // The read count from EndRead is not used; header, packet and payload are taken from
+            // Beyond that, the read count is not used; header, packet and payload are taken from
             // fixed offsets in the buffer.
             System.Array.Copy(_buffer, header.Header, header.Header.Length);
 
@@ -814,6 +816,11 @@ namespace CameraControlLib
             {
             }
 
+            // The target moved too little since the last step it was aimed at: the previous
+            // result is returned unchanged, already in thousandths of a radian.
+            if (diffDistance < MinimalMovementInMM)
+                return newPTZ;
+
             _suspectedPosition = transponderPos.Clone();
             sx = (_suspectedPosition.XInMM - CameraPosition.XInMM);
             sy = (_suspectedPosition.YInMM - CameraPosition.YInMM);
@@ -943,7 +950,8 @@ namespace CameraControlLib
             else if (speedPTZ.Tilt < -127)
                 speedPTZ.Tilt = -127;
 
-            if (Math.Abs(newPTZ.Tilt - oldPTZ.Tilt) > 2)
+            // Without a time span the tilt correction is applied here instead, once either way.
+            if (timeoffset <= 0 && Math.Abs(newPTZ.Tilt - oldPTZ.Tilt) > 2)
                 speedPTZ.Tilt = speedPTZ.Tilt + (oldPTZ.Tilt - newPTZ.Tilt) / 5;
 
             // Dead band: tilt speeds of MinTiltSpeed or less are sent as zero so the camera does
@@ -1060,12 +1068,13 @@ namespace CameraControlLib
         /// </summary>
         private void SendHTTPRequest(string requeststring, bool get = false)
         {
+            HttpWebResponse response = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(requeststring);
                 request.PreAuthenticate = true;
                 request.Credentials = new NetworkCredential(Username, Password);
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                response = (HttpWebResponse)request.GetResponse();
 
                 if (get)
                 {
@@ -1098,10 +1107,15 @@ namespace CameraControlLib
                     tmp = lines[2];
                     CurrentCameraPosition.Zoom = Math.Round(double.Parse(tmp.Split('=')[1], System.Globalization.CultureInfo.InvariantCulture) / 1.664);
                 }
-                response.Close();
             }
             catch 
             {
+            }
+            finally
+            {
+                // Closed after a failed parse too, so the connection goes back to the pool.
+                if (response != null)
+                    response.Close();
             }
         }
         #endregion

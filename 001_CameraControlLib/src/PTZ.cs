@@ -10,7 +10,7 @@ namespace CameraControlLib
         /// <summary>
         /// Empty PTZ
         /// </summary>
-        public static readonly PTZ Empty;
+        public static readonly PTZ Empty = new PTZ();
         
         /// <summary>
         /// Specifies the current Pan value

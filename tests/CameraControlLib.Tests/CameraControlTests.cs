@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using CameraControlLib;
 using Xunit;
@@ -123,12 +126,97 @@ namespace CameraControlLib.Tests
                     control.TargetPositions.Add(new Position(targets[i], targets[i + 1], 0));
                 control.Follow = true;
 
+                // Tilt 785 to 1571: (785 - 1571) / 5 limited to -127, which Axis gets as 60.
+                WaitUntil(() => camera.TiltSpeed != 0, "the tilt speed");
+                Assert.Equal(60, camera.TiltSpeed, 2);
                 WaitUntil(() => Math.Abs(pan - 785) < 30, "pan 785, now " + pan);
                 control.Close();
             }
             finally
             {
                 camera.Stop();
+            }
+        }
+    
+        /// <summary>
+        /// A camera that answers the registration's position query once and then closes the
+        /// connection: the reply is reported once, not read again from the buffer.
+        /// </summary>
+        [Fact]
+        public void BoschStopsReadingWhenTheCameraClosesTheConnection()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Parse("127.0.0.45"), 1756);
+            listener.Start();
+            try
+            {
+                int reports = 0;
+                CameraControl control = new CameraControl { Type = CameraType.Bosch };
+                control.OnPTZChanged += (s, e) => Interlocked.Increment(ref reports);
+                control.Connect("127.0.0.45");
+                using (TcpClient camera = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = camera.GetStream();
+                    // The registration, 37 bytes, then the 0x01D0 position reply as the stand-in
+                    // camera frames it.
+                    new BinaryReader(stream).ReadBytes(37);
+                    byte[] reply = new byte[34];
+                    reply[3] = 34;
+                    reply[4] = 0x09;
+                    reply[5] = 0xA5;
+                    reply[8] = 0x01;
+                    reply[19] = 14;
+                    reply[23] = 0x01;
+                    reply[24] = 0xD0;
+                    stream.Write(reply, 0, reply.Length);
+                }
+                WaitUntil(() => reports > 0, "the position");
+                Thread.Sleep(500);
+                Assert.Equal(1, reports);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A camera whose position query answers with one short line: each poll still reports, so
+        /// no connection is left open to stall the next.
+        /// </summary>
+        [Fact]
+        public void AxisKeepsPollingWhenTheCameraAnswersShort()
+        {
+            HttpListener camera = new HttpListener();
+            camera.Prefixes.Add("http://127.0.0.46:80/");
+            camera.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = camera.GetContext();
+                        byte[] answer = Encoding.ASCII.GetBytes("Error\r\n");
+                        context.Response.OutputStream.Write(answer, 0, answer.Length);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                int reports = 0;
+                CameraControl control = new CameraControl { Type = CameraType.Axis, TimerIntervallInMS = 50 };
+                control.OnPTZChanged += (s, e) => { Interlocked.Increment(ref reports); control.GetPTZ(); };
+                control.Connect("127.0.0.46");
+                WaitUntil(() => reports >= 5, "five polls");
+                control.Close();
+            }
+            finally
+            {
+                camera.Close();
             }
         }
     }

@@ -110,7 +110,8 @@ namespace PTZcontroller.Tests
       StartCamera("127.0.0.53");
 
       _logic.PtzTarget = new PTZ(3441, 785, 1);
-      WaitUntil(() => _logic.PtzTarget == null, "the preset to be reached");
+      WaitUntil(() => _logic.PtzTarget == PTZ.Empty, "the preset to be reached");
+      Assert.True(_logic.PtzTarget.IsZero());
 
       Assert.InRange(_logic.CameraPTZ.Pan, 3441 - 30, 3441 + 30);
       WaitUntil(() => _camera.PanSpeed == 0, "the stop at the preset");
