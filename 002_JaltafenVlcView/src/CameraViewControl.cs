@@ -103,7 +103,7 @@ namespace Jaltafen.VlcView
 
 
         /// <summary>
-        /// Replaces all cameras. The old VlcCamera controls are removed but not stopped, so call
+        /// Replaces all cameras. The old VlcCamera controls are removed and disposed; call
         /// Disconnect first if they are playing.
         /// </summary>
         public void SetCameras(List<Camera> cameras)
@@ -113,6 +113,7 @@ namespace Jaltafen.VlcView
                 foreach (var camera in _vlcCameras)
                 {
                     Controls.Remove(camera);
+                    camera.Dispose();
                 }
                 _vlcCameras = null;
             }
@@ -260,6 +261,14 @@ namespace Jaltafen.VlcView
                         {// lav kameras side
                             var camera = _vlcCameras[i];
 
+                            // Every non-active camera is muted again here, in full screen too, so
+                            // audio follows the active camera after a switch.
+                            camera.IsMute = true;
+                            if (camera.StreamIndex != 2)
+                            {
+                                camera.StreamIndex = 2;
+                                ConnectVlc(camera, _cacheTime);
+                            }
                             if (_fullScreen)
                                 camera.Visible = false;
                             else
@@ -267,14 +276,6 @@ namespace Jaltafen.VlcView
                                 camera.Location = new System.Drawing.Point(i * width, 0);
                                 camera.Width = width;
                                 camera.Height = height;
-                                // Every non-active camera is muted again here, so audio follows
-                                // the active camera after a switch.
-                                camera.IsMute = true;
-                                if (camera.StreamIndex != 2)
-                                {
-                                    camera.StreamIndex = 2;
-                                    ConnectVlc(camera, _cacheTime);
-                                }
                                 camera.Visible = true;
                                 camera.CameraNameVisible = true;
                                 camera.RecordingImageEnabled = true;

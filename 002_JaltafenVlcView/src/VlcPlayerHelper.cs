@@ -14,6 +14,7 @@ namespace Jaltafen.VlcView
                 // Reads the machine-wide architecture value; a missing key or value throws here
                 // and ends up in the catch, which returns false.
                 string arch = (string)reg.GetValue("PROCESSOR_ARCHITECTURE");
+                reg.Close();
 
                 // On an x86 machine the 32-bit engine sits in Program Files; on any other value it
                 // is expected under Program Files (x86).

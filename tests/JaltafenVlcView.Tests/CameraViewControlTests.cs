@@ -95,6 +95,13 @@ namespace JaltafenVlcView.Tests
             _view.FullScreen = false;
             Assert.True(Views[1].Visible);
             Assert.Equal(new Rectangle(0, 100, 600, 300), Views[0].Bounds);
+
+            // Switched in full screen, the camera left behind is muted and back on stream 2.
+            _view.ControlledCameraHD = true;
+            _view.FullScreen = true;
+            _view.ActiveCameraIndex = 1;
+            Assert.Equal(new[] { true, false }, Views.Select(v => v.IsMute));
+            Assert.Equal(new[] { 2, 1 }, Views.Select(v => v.StreamIndex));
         }
 
         [Fact]
