@@ -227,7 +227,10 @@ namespace PTZcontroller
               cam.RecorderID = recorder.RecorderID;
               // A new one-shot timer is made per start response, so the local state clears itself
               // when the server-side recording time runs out. The interval comes from the
-              // recorder's remaining time, not from the requested timeout.
+              // recorder's remaining time, not from the requested timeout. A timer of an earlier
+              // response is stopped, so it cannot clear this recording early.
+              if (cam.RecordingTimer != null)
+                cam.RecordingTimer.Stop();
               cam.RecordingTimer = new System.Timers.Timer();
               cam.RecordingTimer.AutoReset = false;
               cam.RecordingTimer.Interval = recorder.TimeRemaining;
@@ -295,8 +298,9 @@ namespace PTZcontroller
       {
         butStartPTZ.Enabled = _activeCameras.Count > 0;
         butStartRecordingAll.Enabled = (CamerasRecording < _activeCameras.Count) && _recordingServerConnection.IsConnected;
-        butStartRecordingSelected.Enabled = _recordingServerConnection.IsConnected;
-        butStartRecordingSelectedTimed.Enabled = _recordingServerConnection.IsConnected;
+        // Without cameras there is no current camera to record.
+        butStartRecordingSelected.Enabled = _recordingServerConnection.IsConnected && _activeCameras.Count > 0;
+        butStartRecordingSelectedTimed.Enabled = _recordingServerConnection.IsConnected && _activeCameras.Count > 0;
         // The count check must come first, because with no cameras ActiveCameraIndex cannot be
         // used to index _activeCameras.
         if ((_activeCameras.Count > 0) && _activeCameras[cameraViewControl.ActiveCameraIndex].IsRecording)
@@ -463,6 +467,9 @@ namespace PTZcontroller
 
     private void SaveTargetPTZ(int number)
     {
+      // Without cameras there is no current camera to store a position for.
+      if (_activeCameras.Count == 0)
+        return;
       Camera cam = _manageCamerasDialog.ActiveCameras[cameraViewControl.ActiveCameraIndex];
       _manageCamerasDialog.SetTargetPTZ(cam.ID, number, _ptzController.CameraPTZ);
       SetStatusText(String.Format("Stored position {0} for camera {1}", number, cam.Name));
@@ -470,6 +477,8 @@ namespace PTZcontroller
 
     private void LoadTargetPTZ(int number)
     {
+      if (_activeCameras.Count == 0)
+        return;
       Camera cam = _manageCamerasDialog.ActiveCameras[cameraViewControl.ActiveCameraIndex];
       _ptzController.PtzTarget = _manageCamerasDialog.GetTargetPTZ(cam.ID, number);
       _ptzController.PauseController(70);

@@ -32,7 +32,8 @@ namespace PTZcontroller
     public FormWindowState WindowState { get; set; }
 
     /// <summary>
-    /// Any parse failure or wrong root element yields a default SystemSettings instead of throwing.
+    /// Any parse failure or wrong root element yields the defaults of an empty settings entry
+    /// instead of throwing.
     /// </summary>
     public static SystemSettings FromXml(string str)
     {
@@ -59,9 +60,8 @@ namespace PTZcontroller
       }
       catch
       { }
-      // A default instance keeps numeric zeros, because the port and time defaults are applied
-      // only on a successful parse.
-      return new SystemSettings();
+      // A default instance is read back like a settings file, so the port and time defaults apply.
+      return FromXml(ToXml(new SystemSettings()));
     }
 
     public static string ToXml(SystemSettings s)

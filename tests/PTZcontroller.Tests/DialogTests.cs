@@ -39,6 +39,8 @@ namespace PTZcontroller.Tests
       SystemSettingsDialog dialog = NewSettingsDialog();
       Assert.Equal(IPAddress.None, dialog.RecordingServerIPAddress);
       Assert.Equal(new[] { 4001, 300 }, new[] { dialog.Settings.RecordingServerPort, dialog.Settings.MaxRecordingTime });
+      SystemSettings unreadable = SystemSettings.FromXml("<SystemSettings>");
+      Assert.Equal(new[] { 4001, 300 }, new[] { unreadable.RecordingServerPort, unreadable.MaxRecordingTime });
       dialog.Shown += (s, e) =>
       {
         Find<TextBox>(dialog, "tbRecordingServerIP").Text = "127.0.0.1";

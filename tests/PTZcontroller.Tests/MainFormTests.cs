@@ -147,5 +147,23 @@ namespace PTZcontroller.Tests
       Button("butStartRecordingSelected").PerformClick();
       WaitUntil(() => !Views[0].IsRecording && Button("butStartRecordingSelected").ImageKey == "rec", "its stop");
     }
+
+    [Fact]
+    public void WithoutCamerasRecordButtonsAreOffAndPresetKeysDoNothing()
+    {
+      File.WriteAllText(Path.Combine(SettingsFolder, "CameraSettings.xml"), CameraSettingsDataCollection.ToXml(new CameraSettingsDataCollection()));
+      _form = new MainForm();
+      _form.Show();
+      Connection server = (Connection)typeof(MainForm).GetField("_recordingServerConnection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_form);
+      WaitUntil(() => server.IsConnected, "the recording server");
+      Application.DoEvents();
+
+      Assert.False(Button("butStartRecordingSelected").Enabled);
+      Assert.False(Button("butStartRecordingSelectedTimed").Enabled);
+      Assert.False(Button("butStartRecordingAll").Enabled);
+      Press(Keys.Shift | Keys.D1);
+      Press(Keys.D1);
+      Assert.True(_form.Visible);
+    }
   }
 }
