@@ -118,12 +118,12 @@ namespace RecordingServerBase
 		}
 
 		/// <summary>
-		/// Only a connected instance is closed and cleared; a connection that never connected keeps
-		/// its reference and handlers.
+		/// Closes and clears the connection, also one that is still connecting or has failed, so a
+		/// later Connect leaves no earlier connection open.
 		/// </summary>
 		public void Disconnect()
 		{
-			if (_connection != null && _connection.IsConnected)
+			if (_connection != null)
 			{
 				_connection.Close();
 				_connection = null;
