@@ -50,7 +50,8 @@ namespace Jaltafen.RegistryTools
                 // throws here and is caught like any other failure.
                 if (subKey.Length > 0)
                 {
-                    rk = rk.OpenSubKey(subKey);
+                    using (RegistryKey appKey = rk)
+                        rk = appKey.OpenSubKey(subKey);
                 }
 
                 // A missing key makes OpenSubKey return null, and a missing value makes GetValue
@@ -101,7 +102,8 @@ namespace Jaltafen.RegistryTools
 
                 if (subKey.Length > 0)
                 {
-                    rk = rk.OpenSubKey(subKey);
+                    using (RegistryKey appKey = rk)
+                        rk = appKey.OpenSubKey(subKey);
                 }
 
                 // The value is parsed from its text form, so a DWORD 42 or a string "42" both give
@@ -151,7 +153,8 @@ namespace Jaltafen.RegistryTools
 
                 if (subKey.Length > 0)
                 {
-                    rk = rk.OpenSubKey(subKey);
+                    using (RegistryKey appKey = rk)
+                        rk = appKey.OpenSubKey(subKey);
                 }
 
                 // bool.Parse accepts only "True" or "False", ignoring case. SetValue stores a bool
@@ -204,7 +207,8 @@ namespace Jaltafen.RegistryTools
 
                 if (subKey.Length > 0)
                 {
-                    rk = rk.CreateSubKey(subKey);
+                    using (RegistryKey appKey = rk)
+                        rk = appKey.CreateSubKey(subKey);
                 }
 
                 // The stored kind follows the type of val: an int becomes a DWORD, a byte[]
@@ -252,7 +256,8 @@ namespace Jaltafen.RegistryTools
 
                 if (subKey.Length > 0)
                 {
-                    rk = rk.OpenSubKey(subKey);
+                    using (RegistryKey appKey = rk)
+                        rk = appKey.OpenSubKey(subKey);
                 }
 
                 // Unlike the other getters, a missing key or subkey is not turned into a default
