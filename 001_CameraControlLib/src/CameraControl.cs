@@ -945,14 +945,14 @@ namespace CameraControlLib
                 if (Math.Abs(newPTZ.Tilt - oldPTZ.Tilt) > 2)
                     speedPTZ.Tilt = (oldPTZ.Tilt - newPTZ.Tilt) / 5;
             }
+            // Without a time span the tilt correction is applied here instead, once either way,
+            // and limited like it.
+            if (timeoffset <= 0 && Math.Abs(newPTZ.Tilt - oldPTZ.Tilt) > 2)
+                speedPTZ.Tilt = speedPTZ.Tilt + (oldPTZ.Tilt - newPTZ.Tilt) / 5;
             if (speedPTZ.Tilt > 127)
                 speedPTZ.Tilt = 127;
             else if (speedPTZ.Tilt < -127)
                 speedPTZ.Tilt = -127;
-
-            // Without a time span the tilt correction is applied here instead, once either way.
-            if (timeoffset <= 0 && Math.Abs(newPTZ.Tilt - oldPTZ.Tilt) > 2)
-                speedPTZ.Tilt = speedPTZ.Tilt + (oldPTZ.Tilt - newPTZ.Tilt) / 5;
 
             // Dead band: tilt speeds of MinTiltSpeed or less are sent as zero so the camera does
             // not creep.
