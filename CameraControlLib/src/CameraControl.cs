@@ -696,14 +696,12 @@ namespace CameraControlLib
             if (packet.PayloadLength > 5 && packet.PayloadLength <= packet.Payload.Length)
             {
                 PTZ oldPTZ = CurrentCameraPosition.Clone();
-                IntSplit flag;
                 // Bytes 3 and 4 form a big-endian 16-bit command code: DataByte2 is the high byte
                 // and DataByte3 the low byte, so 0x01 and 0xD0 give 0x01D0.
-                flag = new IntSplit();
+                IntSplit flag = new IntSplit();
                 flag.DataByte2 = packet.Payload[3];
                 flag.DataByte3 = packet.Payload[4];
-                IntSplit data;
-                data = new IntSplit();
+                IntSplit data = new IntSplit();
                 switch (flag.Data)
                 {
                     case 0x01D0:
@@ -713,24 +711,24 @@ namespace CameraControlLib
                             // for example, raw 18000 gives 3142. Without InversePicture the
                             // direction is mirrored (6283 minus that value).
                             if(InversePicture)
-                                CurrentCameraPosition.Pan = Math.Round((data.Data * 1.7453292519943295 / (10)));
+                                CurrentCameraPosition.Pan = Math.Round(data.Data * (Math.PI * 100 / 180) / 10);
                             else
-                                CurrentCameraPosition.Pan = Math.Round((62831.853071795864 - (data.Data * 1.7453292519943295)) / 10);
+                                CurrentCameraPosition.Pan = Math.Round((2 * Math.PI * 10000 - data.Data * (Math.PI * 100 / 180)) / 10);
 
                             data.DataByte2 = packet.Payload[8];
                             data.DataByte3 = packet.Payload[9];
                             // Mirrored around π × 1000 unless inverted. The inverted form shifts
                             // the raw value by TiltOffset × 100 first.
                             if (InversePicture)
-                                CurrentCameraPosition.Tilt = Math.Round((data.Data + (TiltOffset*100)) * 0.17453292519943295);
+                                CurrentCameraPosition.Tilt = Math.Round((data.Data + TiltOffset * 100) * (Math.PI / 18));
                             else
-                                CurrentCameraPosition.Tilt = Math.Round(3141.592653589793 - (data.Data * 0.17453292519943295));
+                                CurrentCameraPosition.Tilt = Math.Round(Math.PI * 1000 - data.Data * (Math.PI / 18));
 
                             data.DataByte2 = packet.Payload[10];
                             data.DataByte3 = packet.Payload[11];
                             // Integer division, so the zoom is truncated; for example, raw 1239
                             // gives 123.
-                            CurrentCameraPosition.Zoom = data.Data / (10);
+                            CurrentCameraPosition.Zoom = data.Data / 10;
 
                             data.DataByte2 = packet.Payload[12];
                             data.DataByte3 = packet.Payload[13];
@@ -747,7 +745,7 @@ namespace CameraControlLib
                             data.DataByte3 = packet.Payload[packet.PayloadLength - 1];
                             // Math.Round returns a double, so this division keeps the fraction,
                             // unlike the integer divisions for tilt and zoom below.
-                            CurrentCameraPosition.Pan = (Math.Round(62831.853071795864) - data.Data) / 10;
+                            CurrentCameraPosition.Pan = (Math.Round(2 * Math.PI * 10000) - data.Data) / 10;
                             break;
                     case 0x0113:
                             data.DataByte2 = packet.Payload[packet.PayloadLength - 2];
@@ -799,10 +797,10 @@ namespace CameraControlLib
         /// measured from the +X axis, mirrored when the target lies at smaller Y than the camera,
         /// shifted by PanOffsetInDegrees and folded into 0 to 2π.
         /// </summary>
-        private PTZ CalcPanTiltZoom(PTZ _lastPTZCalc)
+        private PTZ CalcPanTiltZoom(PTZ lastPTZCalc)
         {
             double diffDistance = 0;
-            PTZ newPTZ = _lastPTZCalc.Clone();
+            PTZ newPTZ = lastPTZCalc.Clone();
             Position transponderPos = CalcTransponderPos();
 
             double sx = transponderPos.XInMM - _lastTransponderPosition.XInMM;
@@ -860,13 +858,13 @@ namespace CameraControlLib
                 if (double.IsNaN(newPTZ.Tilt))
                     newPTZ.Tilt = 0;
                 newPTZ.Zoom = MinZoomLength;
-                var tmpZoom = (int)Math.Round((double)(MaxZoomLength - MinZoomLength));
+                int zoomRange = MaxZoomLength - MinZoomLength;
                 // Linear zoom between the two distances. For example, with zoom 20..604, distances
                 // 1000..11000 mm and a distance of 6000, the zoom is 20 + floor(584 × 0.5) = 312.
                 // At or below MinZoomAtInMM it stays at MinZoomLength.
                 if (diffDistance > MinZoomAtInMM)
                     if (diffDistance < MaxZoomAtInMM)
-                        newPTZ.Zoom = newPTZ.Zoom + (Math.Floor(tmpZoom * (double)(diffDistance - MinZoomAtInMM) / (MaxZoomAtInMM - MinZoomAtInMM)));
+                        newPTZ.Zoom = newPTZ.Zoom + Math.Floor(zoomRange * (diffDistance - MinZoomAtInMM) / (MaxZoomAtInMM - MinZoomAtInMM));
                     else newPTZ.Zoom = MaxZoomLength;
             }
             // Scales radians to thousandths of a radian, the unit the camera position uses.
@@ -995,12 +993,12 @@ namespace CameraControlLib
             position.TimeStampInMS = GetMSOffDay();
 
             int posCount = 0;
-            foreach (Position position2 in TargetPositions)
+            foreach (Position target in TargetPositions)
             {
-                if (position2.XInMM != 0 || position2.YInMM != 0)
+                if (target.XInMM != 0 || target.YInMM != 0)
                 {
-                    position.XInMM += position2.XInMM;
-                    position.YInMM += position2.YInMM;
+                    position.XInMM += target.XInMM;
+                    position.YInMM += target.YInMM;
                     posCount++;
                 }
             }
@@ -1019,11 +1017,10 @@ namespace CameraControlLib
 
         private double AngleBetweenVectors(Position a, Position b)
         {
-            double num = ((a.XInMM * b.XInMM) + (a.YInMM * b.YInMM)) + (a.ZInMM * b.ZInMM);
-            double num2 = Math.Sqrt((a.XInMM * a.XInMM) + (a.YInMM * a.YInMM) + (a.ZInMM * a.ZInMM));
-            double num3 = Math.Sqrt((b.XInMM * b.XInMM) + (b.YInMM * b.YInMM) + (b.ZInMM * b.ZInMM));
-            double num4 = num / (num2 * num3);           
-            return Math.Acos((num4));
+            double dotProduct = a.XInMM * b.XInMM + a.YInMM * b.YInMM + a.ZInMM * b.ZInMM;
+            double lengthA = Math.Sqrt(a.XInMM * a.XInMM + a.YInMM * a.YInMM + a.ZInMM * a.ZInMM);
+            double lengthB = Math.Sqrt(b.XInMM * b.XInMM + b.YInMM * b.YInMM + b.ZInMM * b.ZInMM);
+            return Math.Acos(dotProduct / (lengthA * lengthB));
         }
 
         /// <summary>
@@ -1096,8 +1093,8 @@ namespace CameraControlLib
                     if (CurrentCameraPosition.Tilt > 80)
                     {
                         tmp = lines[0];
-                        var rad_pan = double.Parse(tmp.Split('=')[1], System.Globalization.CultureInfo.InvariantCulture);
-                        double radian = DegreeToRadian(rad_pan);
+                        var deg_pan = double.Parse(tmp.Split('=')[1], System.Globalization.CultureInfo.InvariantCulture);
+                        double radian = DegreeToRadian(deg_pan);
                         var pan_rad = Math.Abs(Math.Round(((radian + Math.PI) * 1000)));
 
                         // Shifted by π and mirrored. For example, 0° gives 6283 - 3142 = 3141.
