@@ -343,12 +343,8 @@ namespace PTZcontroller
 
     private void SelectCamera(int index, Boolean force)
     {
-      // Monitor.Enter with lockTaken ensures that Exit in finally runs only when the lock was
-      // actually acquired.
-      var lockTaken = false;
-      try
+      lock (_lockObj)
       {
-        Monitor.Enter(_lockObj, ref lockTaken);
         // With no cameras nothing is selected. Re-selecting the current index is skipped unless
         // force is set, as UpdateCameras does after a list change.
         if ((cameraViewControl.CameraCount == 0) || ((cameraViewControl.ActiveCameraIndex == index) && !force))
@@ -369,13 +365,6 @@ namespace PTZcontroller
         SetStatusText(String.Format("Current Camera: {0}", Text));
         _cameraLimitsDialog.CameraSettings = _manageCamerasDialog[_activeCameras[cameraViewControl.ActiveCameraIndex].ID];
         _ptzController.CameraSettings = _manageCamerasDialog[_activeCameras[cameraViewControl.ActiveCameraIndex].ID];
-      }
-      finally
-      {
-        if (lockTaken)
-        {
-          Monitor.Exit(_lockObj);
-        }
       }
     }
 
@@ -681,30 +670,30 @@ namespace PTZcontroller
 
     private void MainForm_KeyDown(object sender, KeyEventArgs e)
     {
-      // KeyValue 48–57 is the top-row digits and 96–105 the numeric keypad. Both map to presets
-      // 0–9. Shift stores the current position, and no modifier recalls it. The key code is read
-      // as the key value, because Mono's KeyValue includes the modifier bits.
-      if (((int)e.KeyCode >= 48) && ((int)e.KeyCode <= 57))
+      // The top-row digits and the numeric keypad both map to presets 0–9. Shift stores the
+      // current position, and no modifier recalls it. The key code is read, because Mono's
+      // KeyValue includes the modifier bits.
+      if ((e.KeyCode >= Keys.D0) && (e.KeyCode <= Keys.D9))
       {
         if (e.Modifiers == Keys.Shift)
         {
-          SaveTargetPTZ((int)e.KeyCode - 48);
+          SaveTargetPTZ(e.KeyCode - Keys.D0);
         }
         else
         {
-          LoadTargetPTZ((int)e.KeyCode - 48);
+          LoadTargetPTZ(e.KeyCode - Keys.D0);
         }
         e.Handled = true;
       }
-      if (((int)e.KeyCode >= 96) && ((int)e.KeyCode <= 105))
+      if ((e.KeyCode >= Keys.NumPad0) && (e.KeyCode <= Keys.NumPad9))
       {
         if (e.Modifiers == Keys.Shift)
         {
-          SaveTargetPTZ((int)e.KeyCode - 96);
+          SaveTargetPTZ(e.KeyCode - Keys.NumPad0);
         }
         else
         {
-          LoadTargetPTZ((int)e.KeyCode - 96);
+          LoadTargetPTZ(e.KeyCode - Keys.NumPad0);
         }
         e.Handled = true;
       }

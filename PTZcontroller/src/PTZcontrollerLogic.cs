@@ -448,20 +448,20 @@ namespace PTZcontroller
             {
               // Pan wraps at 6553 units, so the position and both limits are folded into 0..6552
               // before they are compared. For example, a pan of -100 becomes 6453.
-              int posMaxP = ((int)_ptzCamera.Pan + 6553) % 6553;
+              int posP = ((int)_ptzCamera.Pan + 6553) % 6553;
               int limitMaxP = (this.CameraSettings.MaxP + 6553) % 6553;
               int limitMinP = (this.CameraSettings.MinP + 6553) % 6553;
               // When the max limit folds below the min limit, the allowed range spans the wrap
               // point, so the comparisons are mirrored.
               if (limitMaxP > limitMinP)
               {
-                if (posMaxP >= limitMaxP + correctionP && ptzController.Pan > 0) ptzController.Pan = 0;
-                if (posMaxP <= limitMinP - correctionP && ptzController.Pan < 0) ptzController.Pan = 0;
+                if (posP >= limitMaxP + correctionP && ptzController.Pan > 0) ptzController.Pan = 0;
+                if (posP <= limitMinP - correctionP && ptzController.Pan < 0) ptzController.Pan = 0;
               }
               else
               {
-                if (posMaxP >= limitMinP + correctionP && ptzController.Pan < 0) ptzController.Pan = 0;
-                if (posMaxP <= limitMaxP - correctionP && ptzController.Pan > 0) ptzController.Pan = 0;
+                if (posP >= limitMinP + correctionP && ptzController.Pan < 0) ptzController.Pan = 0;
+                if (posP <= limitMaxP - correctionP && ptzController.Pan > 0) ptzController.Pan = 0;
               }
             }
             if (this.CameraSettings.MaxT != this.CameraSettings.MinT)
