@@ -247,7 +247,7 @@ namespace Jaltafen.VlcView
                 // Thumbnails share the full width evenly, one slot per camera; the active camera's
                 // slot shows _spacenavigator. For example, 4 cameras in 800 px gives slots 200 px
                 // wide.
-                int width = (int)(((float)Width) / ((float)_vlcCameras.Count));
+                int width = (int)((float)Width / _vlcCameras.Count);
                 // The thumbnail row takes a quarter of the height, and the active view fills the
                 // remaining three quarters.
                 int height = (int)(Height * 0.25f);
