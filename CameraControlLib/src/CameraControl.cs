@@ -820,8 +820,8 @@ namespace CameraControlLib
                 return newPTZ;
 
             _suspectedPosition = transponderPos.Clone();
-            sx = (_suspectedPosition.XInMM - CameraPosition.XInMM);
-            sy = (_suspectedPosition.YInMM - CameraPosition.YInMM);
+            sx = _suspectedPosition.XInMM - CameraPosition.XInMM;
+            sy = _suspectedPosition.YInMM - CameraPosition.YInMM;
 
             // Horizontal camera-to-target distance, rounded down to whole millimetres.
             diffDistance = (long)(Math.Floor(Hypot(sx, sy)));
@@ -834,7 +834,7 @@ namespace CameraControlLib
             // Guards the division in Acos against a zero distance.
             if (diffDistance > 0)
             {
-                newPTZ.Pan = Math.Acos((sx / diffDistance));
+                newPTZ.Pan = Math.Acos(sx / diffDistance);
 
                 if (_suspectedPosition.YInMM < CameraPosition.YInMM)
                     newPTZ.Pan = (2 * Math.PI) - newPTZ.Pan;
@@ -868,8 +868,8 @@ namespace CameraControlLib
                     else newPTZ.Zoom = MaxZoomLength;
             }
             // Scales radians to thousandths of a radian, the unit the camera position uses.
-            newPTZ.Pan = Math.Round((newPTZ.Pan * 1000));
-            newPTZ.Tilt = Math.Round((newPTZ.Tilt * 1000));
+            newPTZ.Pan = Math.Round(newPTZ.Pan * 1000);
+            newPTZ.Tilt = Math.Round(newPTZ.Tilt * 1000);
             return newPTZ;
         }
 
@@ -1095,10 +1095,10 @@ namespace CameraControlLib
                         tmp = lines[0];
                         var deg_pan = double.Parse(tmp.Split('=')[1], System.Globalization.CultureInfo.InvariantCulture);
                         double radian = DegreeToRadian(deg_pan);
-                        var pan_rad = Math.Abs(Math.Round(((radian + Math.PI) * 1000)));
+                        var pan_rad = Math.Abs(Math.Round((radian + Math.PI) * 1000));
 
                         // Shifted by π and mirrored. For example, 0° gives 6283 - 3142 = 3141.
-                        CurrentCameraPosition.Pan = Math.Round(((2 * Math.PI) * 1000) - pan_rad);
+                        CurrentCameraPosition.Pan = Math.Round(2 * Math.PI * 1000 - pan_rad);
                     }
 
                     tmp = lines[2];
