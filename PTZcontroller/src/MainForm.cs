@@ -201,6 +201,10 @@ namespace PTZcontroller
 
     void _recordingServerConnection_OnConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
     {
+      // Closing with "No" keeps the connection open, so its state can change after the form is gone.
+      if (IsDisposed)
+        return;
+
       CheckParameters();
     }
 

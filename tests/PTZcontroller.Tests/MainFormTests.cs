@@ -146,6 +146,11 @@ namespace PTZcontroller.Tests
       Assert.False(Views[1].IsRecording);
       Button("butStartRecordingSelected").PerformClick();
       WaitUntil(() => !Views[0].IsRecording && Button("butStartRecordingSelected").ImageKey == "rec", "its stop");
+
+      // Closing with "No" keeps the connection open: its later state change must not reach the form.
+      Connection server = (Connection)typeof(MainForm).GetField("_recordingServerConnection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_form);
+      _form.Dispose();
+      System.Threading.Tasks.Task.Run(() => server.Disconnect()).Wait();
     }
 
     [Fact]
